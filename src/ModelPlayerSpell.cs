@@ -1,0 +1,46 @@
+/*
+ * Player spell inventory with two equip slots and lists of bought spell types and models. The
+ * string constructor builds the first-play set: FLASH and ROCKET_DROP are bought and fill both
+ * slots, and their default models are set to state 1. The copy constructor reuses the source lists
+ * by reference and copies both slots.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+using GameSupport;
+[System.Serializable]
+public class ModelPlayerSpell {
+	public SPELL_TYPE spellEquip1;			//skill mang trong nguoi 1
+	public SPELL_TYPE spellEquip2;			//skill mang trong nguoi 2
+	public List<SPELL_TYPE> ListSpellBoughtID;	//		Save
+	public List<ModelSpell> ListSpellBoughtModel;	//Save
+	
+	public ModelPlayerSpell(){
+	}
+	public ModelPlayerSpell(string strDefault){
+		ListSpellBoughtID = new List<SPELL_TYPE>();
+		ListSpellBoughtModel = new List<ModelSpell>();
+		spellEquip1 = SPELL_TYPE.FLASH;		//Luc dau nhan vat mang Scone FLASH
+		spellEquip2 = SPELL_TYPE.ROCKET_DROP;		//Luc dau nhan vat mang Scone ROCKET_DROP
+		
+		ListSpellBoughtID.Add(SPELL_TYPE.FLASH);
+		ListSpellBoughtID.Add(SPELL_TYPE.ROCKET_DROP);
+		
+		ModelSpell model = DataManager.OnGetModelSpellDefault(SPELL_TYPE.FLASH, -1);
+		
+		// State 1 is the equipped value in ModelSpell's state encoding.
+		model.OnSetEquipState(1);
+		ListSpellBoughtModel.Add(model);
+		
+		ModelSpell model2 = DataManager.OnGetModelSpellDefault(SPELL_TYPE.ROCKET_DROP, -1);
+		
+		model2.OnSetEquipState(1);
+		ListSpellBoughtModel.Add(model2);
+		return;
+	}
+	public ModelPlayerSpell(ModelPlayerSpell mps){
+		ListSpellBoughtID = mps.ListSpellBoughtID;
+		ListSpellBoughtModel = mps.ListSpellBoughtModel;
+		spellEquip1 = mps.spellEquip1;
+		spellEquip2 = mps.spellEquip2;
+	}
+}
