@@ -27,7 +27,7 @@ public class IAPItemController : MonoBehaviour
 
     void Start()
     {
-
+        btnBuy.onClick.AddListener(onClickButtonBuy);
     }
     public void OnLockButtons()
     {

@@ -18,7 +18,10 @@ public enum FocusPanel
 	WEAPON,
 	STICKMAN,
 	SKILL,
-	MAX
+	MAX,
+	DAILY,
+	ACHIEVEMENT,
+	OTHER
 }
 
 public class UIEquip : MonoBehaviour {

@@ -11,7 +11,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using GameSupport;
-using DataManager;
 using EnumStorage;
 
 public class UIEquipPanel : MonoBehaviour {
