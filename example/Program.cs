@@ -266,6 +266,8 @@ public static class Program
             case IFormattable _:
             case bool _:
                 return value.ToString();
+            case IEnumerable items:
+                return "[" + string.Join(", ", items.Cast<object>().Select(Show)) + "]";
         }
         return JsonUtility.ToJson(value);
     }

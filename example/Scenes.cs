@@ -191,7 +191,7 @@ public static class Scenes
     {
         MonsterHandle monster = Make<MonsterHandle>(name, null, m =>
         {
-            m.modelMonster = new ModelMonster { name = name, hp = new ProtectedFloat(300), type = MONSTER_TYPE.ZOMBIE };
+            m.modelMonster = new ModelMonster { name = name, hp = new ProtectedFloat(1000), type = MONSTER_TYPE.ZOMBIE };
             m.monsterState = appear;
         });
         monster.transform.position = new Vector3(x, 0f, 0f);
@@ -236,6 +236,12 @@ public static class Scenes
         set?.Invoke(c);
         Fill(c, new List<Component>());
         return c;
+    }
+
+    /// <summary>A marker object: an image whose placeholder sprite is named after it.</summary>
+    static GameObject Mark(string name, Transform parent)
+    {
+        return Make<Image>(name, parent, i => i.sprite = Sprite.Placeholder(name)).gameObject;
     }
 
     static T Hidden<T>(T obj) where T : UnityEngine.Object
@@ -310,8 +316,8 @@ public static class Scenes
         switch (c)
         {
             case CheckinGift gift:
-                gift.objDone = Hidden(Obj("objDone", gift.transform));
-                gift.objUnDone = Hidden(Obj("objUnDone", gift.transform));
+                gift.objDone = Hidden(Mark("objDone", gift.transform));
+                gift.objUnDone = Hidden(Mark("objUnDone", gift.transform));
                 break;
             case PlayerUIAnimation preview:
                 preview.skeletonBody = Make<SkeletonGraphic>("SkeletonBody", preview.transform, s => s.skeletonDataAsset = Data("player_ui"));
