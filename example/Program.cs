@@ -115,6 +115,11 @@ public static class Program
             GameObject go = value as GameObject ?? (value as Component)?.gameObject;
             IPointerClickHandler handler = (value as IPointerClickHandler) ?? go?.GetComponent<Button>() ?? (IPointerClickHandler)go?.GetComponent<EventTrigger>();
             if (handler == null) throw new ArgumentException(path + " is neither a button, an event trigger nor a method");
+            if (!((Behaviour)handler).isActiveAndEnabled)
+            {
+                Console.WriteLine("nothing happens: " + path + " is hidden or disabled");
+                return;
+            }
             handler.OnPointerClick(new PointerEventData(EventSystem.current));
             Console.WriteLine("ok");
             return;
@@ -217,16 +222,21 @@ public static class Program
         return target;
     }
 
+    /// <summary>An object by its path of names; NAME[N] is the Nth (from 0) of the children so named.</summary>
     static GameObject FindObject(string path)
     {
-        string[] names = path.Split('/');
-        foreach (GameObject root in AllObjects())
+        IEnumerable<Transform> level = AllObjects().Select(go => go.transform);
+        Transform found = null;
+        foreach (string part in path.Split('/'))
         {
-            if (root.name != names[0]) continue;
-            Transform found = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names.Skip(1)));
-            if (found != null) return found.gameObject;
+            int at = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+            string name = at > 0 ? part.Substring(0, at) : part;
+            int index = at > 0 ? int.Parse(part.Substring(at + 1, part.Length - at - 2)) : 0;
+            found = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
+            if (found == null) return null;
+            level = found.Cast<Transform>();
         }
-        return null;
+        return found?.gameObject;
     }
 
     static IEnumerable<GameObject> AllObjects()
@@ -269,7 +279,8 @@ public static class Program
             case IEnumerable items:
                 return "[" + string.Join(", ", items.Cast<object>().Select(Show)) + "]";
         }
-        return JsonUtility.ToJson(value);
+        bool hasText = value.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object);
+        return hasText ? value.ToString() : JsonUtility.ToJson(value);
     }
 
     /// <summary>The active texts as "path: text" and the active images' sprite names, under PATH or everywhere.</summary>

@@ -238,7 +238,7 @@ public static class Scenes
         return c;
     }
 
-    /// <summary>A marker object: an image whose placeholder sprite is named after it.</summary>
+    /// <summary>A plain object, button or marker: an image whose placeholder sprite is named after it.</summary>
     static GameObject Mark(string name, Transform parent)
     {
         return Make<Image>(name, parent, i => i.sprite = Sprite.Placeholder(name)).gameObject;
@@ -301,10 +301,10 @@ public static class Scenes
 
     static object Create(Transform parent, string name, Type type, List<Component> enclosing)
     {
-        if (type == typeof(GameObject)) return Obj(name, parent);
+        if (type == typeof(GameObject)) return Mark(name, parent);
         for (int i = enclosing.Count - 1; i >= 0; i--)
             if (type.IsInstanceOfType(enclosing[i])) return enclosing[i];
-        GameObject go = Obj(name, parent);
+        GameObject go = type == typeof(EventTrigger) || type == typeof(Button) ? Mark(name, parent) : Obj(name, parent);
         Component c = go.AddComponent(type);
         Fill(c, enclosing);
         return c;
@@ -329,6 +329,7 @@ public static class Scenes
                 break;
             case UnitItemController item:
                 item.Number = Make<Text>("Number", Obj("NumberBox", item.transform).transform);
+                item.RecieveMessage = item.gameObject;
                 break;
             case WeaponPanel weapons:
                 weapons.txtEquipItemSlot1 = Make<Text>("txtEquipItemSlot1", Obj("ItemSlot1Box", weapons.transform).transform);
@@ -341,11 +342,20 @@ public static class Scenes
         }
     }
 
-    /// <summary>Set-up after the fields are filled: popups start hidden.</summary>
+    /// <summary>Set-up after the fields are filled: popups start hidden, tab buttons are wired.</summary>
     static void Finish(Component c)
     {
         switch (c)
         {
+            case Checkin calendar:
+                for (int i = 0; i < calendar.listCheckinGift.Count; i++)
+                    calendar.listCheckinGift[i].transform.localPosition = new Vector3(i % 10 * 100, -(i / 10) * 100, 0);
+                break;
+            case UIEquip equip:
+                Also<Button>(equip.btnWeaponDeactive.transform).onClick.AddListener(equip.OnClickWeaponButton);
+                Also<Button>(equip.btnStickmanDeactive.transform).onClick.AddListener(equip.OnClickStickmanButton);
+                Also<Button>(equip.btnSkillDeactive.transform).onClick.AddListener(equip.OnClickSkillButton);
+                break;
             case WeaponPanel panel:
                 Hidden(panel.uiPopupUpgrade);
                 Hidden(panel.shopItemHandle);

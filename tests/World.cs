@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -36,6 +37,14 @@ public static class World
     {
         Engine.Run(() => SceneManager.LoadScene(scene));
         Engine.Frames(1);
+    }
+
+    /// <summary>A tap on the object's button or event trigger, as the host makes it.</summary>
+    public static void Click(Component target)
+    {
+        Engine.RunPendingStarts();
+        IPointerClickHandler handler = target.GetComponents<IPointerClickHandler>().First();
+        handler.OnPointerClick(new PointerEventData(null));
     }
 
     public static T Find<T>(string path) where T : Component
