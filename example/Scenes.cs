@@ -19,8 +19,11 @@ public static class Scenes
 {
     public const int LayerMonster = 8;
 
-    /// <summary>The stats server's address (--stats), set on NetworkManager; null keeps its default.</summary>
-    public static string statsUrl;
+    /// <summary>
+    /// The stats server's address (--stats), set on NetworkManager. It points at this machine unless
+    /// --stats names another, so no run reaches the address in APIConstant; null keeps that default.
+    /// </summary>
+    public static string statsUrl = "http://127.0.0.1:8085/api/StickmanAndZombie";
 
     static readonly Assembly game = typeof(GameManager).Assembly;
 
