@@ -145,6 +145,7 @@ public static class Scenes
             u.animationNameUseBullet = "use_bullet";
             u.animationNameNone = "none";
         });
+        Hidden(use);
         PlayerAnimation body = Also<PlayerAnimation>(player.transform, a => a.layerCast = 1 << LayerMonster);
         PlayerIronAnimation iron = Also<PlayerIronAnimation>(player.transform);
         Also<PlayerController>(player.transform, p =>
