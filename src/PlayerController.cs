@@ -140,11 +140,15 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The mech is gone: the stickman shows again, facing the way the mech faced.
+	/// The mech is gone: the stickman shows again, facing the way the mech faced. The mech's death
+	/// states are not his: he comes back idle, even with the attack button held.
 	/// </summary>
 	public void OnShowPlayerAnimation(){
 		isIronMan = false;
-		playerAnimation.OnShow(playerAnimation.OnGetSortingLayerBody(), playerAnimation.OnGetSortingLayerLeg(), playerIronAnimation.isLeft);
+		bool left = playerIronAnimation.isLeft;
+		playerLegState = left ? PLAYER_LEG_STATE.IDE_LEFT : PLAYER_LEG_STATE.IDE_RIGHT;
+		playerBodyState = left ? PLAYER_BODY_STATE.IDE_LEFT : PLAYER_BODY_STATE.IDE_RIGHT;
+		playerAnimation.OnShow(playerAnimation.OnGetSortingLayerBody(), playerAnimation.OnGetSortingLayerLeg(), left);
 	}
 
 	public void OnUseNewArmSuccess(bool isLeft){
