@@ -95,7 +95,7 @@ public static class Scenes
         });
 
         Transform wheel = new GameObject("LuckyWheel").transform;
-        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Obj("HighLight", t.transform)));
+        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Mark("HighLight", t.transform)));
 
         Also<Image>(Make<BannerAdsItemController>("BannerAds"));
         FullHorizontalAdsItemController horizontal = Make<FullHorizontalAdsItemController>("FullHorizontalAds");

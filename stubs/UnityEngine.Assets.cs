@@ -294,6 +294,7 @@ namespace UnityEngine
             if (type == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (type == typeof(bool)) return e.GetBoolean();
             if (type.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(type, e.GetString()) : Enum.ToObject(type, e.GetInt64());
+            if (type == typeof(long)) return e.GetInt64();
             if (type.IsPrimitive || type == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), type, CultureInfo.InvariantCulture);
             if (type.IsArray)
             {
