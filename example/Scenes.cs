@@ -334,6 +334,10 @@ public static class Scenes
                 weapons.txtEquipItemSlot1 = Make<Text>("txtEquipItemSlot1", Obj("ItemSlot1Box", weapons.transform).transform);
                 weapons.txtEquipItemSlot2 = Make<Text>("txtEquipItemSlot2", Obj("ItemSlot2Box", weapons.transform).transform);
                 break;
+            case IAPItemController card:
+                card.ItemTag = Obj("ItemTag", card.transform);
+                card.txtItemTag = Make<Text>("txtItemTag", card.ItemTag.transform);
+                break;
             case ModelMapUnlock marker:
                 marker.textValue = Make<TextMesh>("Text", marker.transform);
                 marker.textRenderer = Also<MeshRenderer>(marker.textValue);

@@ -38,8 +38,9 @@ public class ArmData {
 }
 
 /// <summary>
-/// A store pack: its product id, name, fallback price text, diamonds granted, and for the hot pack
-/// the days it keeps giving.
+/// A store pack: its product id, name, fallback price text, diamonds granted, for the hot pack
+/// the days it keeps giving, and its product type in the store (the one-time starter pack is a
+/// non-consumable).
 /// </summary>
 [System.Serializable]
 public class PackData {
@@ -48,6 +49,7 @@ public class PackData {
 	public string price;
 	public int diamond;
 	public int days;
+	public UnityEngine.Purchasing.ProductType type;
 }
 
 [System.Serializable]

@@ -1,7 +1,8 @@
 /*
  * The in-app store. Start initializes Unity IAP with the pack ids of the game data. A paid
  * purchase grants the pack's diamonds, marks a "left" pack or the hot pack sold, and starts the
- * hot pack's days (the pack with days); a failed one is only logged.
+ * hot pack's days (the pack with days), then redraws the open store's cards; a failed one is
+ * only logged.
  */
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -25,7 +26,7 @@ public class StoreManager : MonoBehaviour, IStoreListener {
 			return;
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		foreach (PackData pack in DataManager.OnGetGameData().packs)
-			builder.AddProduct(pack.id, ProductType.Consumable);
+			builder.AddProduct(pack.id, pack.type);
 		UnityPurchasing.Initialize(this, builder);
 	}
 
@@ -66,6 +67,11 @@ public class StoreManager : MonoBehaviour, IStoreListener {
 			GameSupport.GameSupportUI.OnSetIntPlayerPrefs("SpecialPackRecieveCounter", pack.days);
 		}
 		Debug.Log("Purchase complete: " + idProduct);
+		// The cards fill when enabled: showing the open store again redraws the sold marks.
+		if (UIStoreHandle.Instance != null && UIStoreHandle.Instance.panelStore.activeSelf) {
+			UIStoreHandle.Instance.OnHide();
+			UIStoreHandle.Instance.OnShow();
+		}
 		return PurchaseProcessingResult.Complete;
 	}
 
