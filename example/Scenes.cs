@@ -98,7 +98,7 @@ public static class Scenes
         });
 
         Transform wheel = new GameObject("LuckyWheel").transform;
-        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Obj("HighLight", t.transform)));
+        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Mark("HighLight", t.transform)));
 
         Also<Image>(Make<BannerAdsItemController>("BannerAds"));
         FullHorizontalAdsItemController horizontal = Make<FullHorizontalAdsItemController>("FullHorizontalAds");
@@ -338,6 +338,10 @@ public static class Scenes
             case WeaponPanel weapons:
                 weapons.txtEquipItemSlot1 = Make<Text>("txtEquipItemSlot1", Obj("ItemSlot1Box", weapons.transform).transform);
                 weapons.txtEquipItemSlot2 = Make<Text>("txtEquipItemSlot2", Obj("ItemSlot2Box", weapons.transform).transform);
+                break;
+            case IAPItemController card:
+                card.ItemTag = Obj("ItemTag", card.transform);
+                card.txtItemTag = Make<Text>("txtItemTag", card.ItemTag.transform);
                 break;
             case ModelMapUnlock marker:
                 marker.textValue = Make<TextMesh>("Text", marker.transform);
