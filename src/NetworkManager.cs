@@ -24,8 +24,7 @@ public class NetworkManager : MonoBehaviour {
 	}
 
 	public void PostWinLoseTracking(INetworkHandler handler, APIConstant.API api, int map, int level, bool isWin){
-		APIServerRequest request = new APIServerRequest(api, APIServerRequest.TypeRequest.POST, handler);
-		request.Inputs["cmd"] = (int)APIConstant.CMD_CODE.WinLoseTracking;
+		APIServerRequest request = onCreateRequest(handler, api, APIConstant.CMD_CODE.WinLoseTracking);
 		request.Inputs["map"] = map;
 		request.Inputs["level"] = level;
 		request.Inputs["isWin"] = isWin;
@@ -33,8 +32,7 @@ public class NetworkManager : MonoBehaviour {
 	}
 
 	public void PostWeaponUsedTracking(INetworkHandler handler, APIConstant.API api, int map, int level, string weapon){
-		APIServerRequest request = new APIServerRequest(api, APIServerRequest.TypeRequest.POST, handler);
-		request.Inputs["cmd"] = (int)APIConstant.CMD_CODE.WeaponUsedTracking;
+		APIServerRequest request = onCreateRequest(handler, api, APIConstant.CMD_CODE.WeaponUsedTracking);
 		request.Inputs["map"] = map;
 		request.Inputs["level"] = level;
 		request.Inputs["weapon"] = weapon;
@@ -42,18 +40,22 @@ public class NetworkManager : MonoBehaviour {
 	}
 
 	public void PostGoldpackBoughtTraking(INetworkHandler handler, APIConstant.API api, string pack){
-		APIServerRequest request = new APIServerRequest(api, APIServerRequest.TypeRequest.POST, handler);
-		request.Inputs["cmd"] = (int)APIConstant.CMD_CODE.GoldpackBoughtTracking;
+		APIServerRequest request = onCreateRequest(handler, api, APIConstant.CMD_CODE.GoldpackBoughtTracking);
 		request.Inputs["pack"] = pack;
 		onSendRequest(request);
 	}
 
 	public void PostWeaponBoughtTracking(INetworkHandler handler, APIConstant.API api, bool isSale, int weapon){
-		APIServerRequest request = new APIServerRequest(api, APIServerRequest.TypeRequest.POST, handler);
-		request.Inputs["cmd"] = (int)APIConstant.CMD_CODE.WeaponBoughtTracking;
+		APIServerRequest request = onCreateRequest(handler, api, APIConstant.CMD_CODE.WeaponBoughtTracking);
 		request.Inputs["isSale"] = isSale;
 		request.Inputs["weapon"] = weapon;
 		onSendRequest(request);
+	}
+
+	private APIServerRequest onCreateRequest(INetworkHandler handler, APIConstant.API api, APIConstant.CMD_CODE cmd){
+		APIServerRequest request = new APIServerRequest(api, APIServerRequest.TypeRequest.POST, handler);
+		request.Inputs["cmd"] = (int)cmd;
+		return request;
 	}
 
 	private void onSendRequest(APIServerRequest request){

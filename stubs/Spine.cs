@@ -494,57 +494,71 @@ namespace Spine.Unity
         }
     }
 
-    // Not the library's API: the skeleton and state shared by SkeletonAnimation and SkeletonGraphic, made
-    // on first use and kept (same objects, so listeners stay) when the data asset is set or changed later.
-    internal class SkeletonInstance
-    {
-        internal Skeleton skeleton;
-        internal Spine.AnimationState state;
-
-        internal void Refresh(SkeletonDataAsset asset)
-        {
-            SkeletonData data = asset == null ? null : asset.GetSkeletonData(true);
-            if (skeleton == null)
-            {
-                skeleton = new Skeleton(data);
-                state = new Spine.AnimationState(new AnimationStateData(data));
-            }
-            else if (skeleton.Data != data)
-            {
-                skeleton.SetData(data);
-                state.Data = new AnimationStateData(data);
-            }
-        }
-    }
-
-    public class SkeletonAnimation : MonoBehaviour
+    // Not the library's API: what SkeletonAnimation and SkeletonGraphic share, the data asset and the
+    // skeleton and state made from it on first use, kept (same objects, so listeners stay) when the
+    // asset is set or changed later, and advanced every frame.
+    public abstract class SkeletonComponent : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
 
-        readonly SkeletonInstance instance = new SkeletonInstance();
+        Skeleton instanceSkeleton;
+        Spine.AnimationState instanceState;
 
-        public Spine.AnimationState state
+        internal Spine.AnimationState CurrentState
         {
             get
             {
-                instance.Refresh(skeletonDataAsset);
-                return instance.state;
-            }
-        }
-
-        public Skeleton skeleton
-        {
-            get
-            {
-                instance.Refresh(skeletonDataAsset);
-                return instance.skeleton;
+                Refresh();
+                return instanceState;
             }
         }
 
         public Skeleton Skeleton
         {
-            get { return skeleton; }
+            get
+            {
+                Refresh();
+                return instanceSkeleton;
+            }
+        }
+
+        void Refresh()
+        {
+            SkeletonData data = skeletonDataAsset == null ? null : skeletonDataAsset.GetSkeletonData(true);
+            if (instanceSkeleton == null)
+            {
+                instanceSkeleton = new Skeleton(data);
+                instanceState = new Spine.AnimationState(new AnimationStateData(data));
+            }
+            else if (instanceSkeleton.Data != data)
+            {
+                instanceSkeleton.SetData(data);
+                instanceState.Data = new AnimationStateData(data);
+            }
+        }
+
+        void Awake()
+        {
+            Refresh();
+        }
+
+        void Update()
+        {
+            CurrentState.Update(Time.deltaTime * timeScale);
+        }
+    }
+
+    public class SkeletonAnimation : SkeletonComponent
+    {
+        public Spine.AnimationState state
+        {
+            get { return CurrentState; }
+        }
+
+        public Skeleton skeleton
+        {
+            get { return Skeleton; }
         }
 
         /// <summary>Name of the current entry on track 0, or null.</summary>
@@ -556,52 +570,14 @@ namespace Spine.Unity
                 return entry == null ? null : entry.Animation.Name;
             }
         }
-
-        void Awake()
-        {
-            instance.Refresh(skeletonDataAsset);
-        }
-
-        void Update()
-        {
-            state.Update(Time.deltaTime * timeScale);
-        }
     }
 
     /// <summary>The UI variant of SkeletonAnimation.</summary>
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonGraphic : SkeletonComponent
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        public float timeScale = 1f;
-
-        readonly SkeletonInstance instance = new SkeletonInstance();
-
         public Spine.AnimationState AnimationState
         {
-            get
-            {
-                instance.Refresh(skeletonDataAsset);
-                return instance.state;
-            }
-        }
-
-        public Skeleton Skeleton
-        {
-            get
-            {
-                instance.Refresh(skeletonDataAsset);
-                return instance.skeleton;
-            }
-        }
-
-        void Awake()
-        {
-            instance.Refresh(skeletonDataAsset);
-        }
-
-        void Update()
-        {
-            AnimationState.Update(Time.deltaTime * timeScale);
+            get { return CurrentState; }
         }
     }
 
