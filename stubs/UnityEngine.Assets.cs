@@ -70,7 +70,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         /// <summary>The rectangle must lie inside the texture, as in Unity; otherwise null and an error.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
@@ -80,7 +79,7 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite: the rectangle lies outside the texture.");
                 return null;
             }
-            return new Sprite { name = texture.name, texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { name = texture.name, texture = texture, rect = rect };
         }
 
         /// <summary>Stand-in addition: a blank placeholder for missing art.</summary>
@@ -130,7 +129,7 @@ namespace UnityEngine
         internal static string folder;
 
         /// <summary>
-        /// Stand-in addition: keeps the prefs in DIR/playerprefs.json (loaded now, written on every
+        /// Stand-in addition: keeps the prefs (ints and strings, all the game uses) in DIR/playerprefs.json (loaded now, written on every
         /// change), or in memory only when dir is null.
         /// </summary>
         public static void UseFolder(string dir)
@@ -143,9 +142,10 @@ namespace UnityEngine
             if (!File.Exists(file)) return;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
             {
-                foreach (JsonProperty p in doc.RootElement.GetProperty("ints").EnumerateObject()) values[p.Name] = p.Value.GetInt32();
-                foreach (JsonProperty p in doc.RootElement.GetProperty("floats").EnumerateObject()) values[p.Name] = p.Value.GetSingle();
-                foreach (JsonProperty p in doc.RootElement.GetProperty("strings").EnumerateObject()) values[p.Name] = p.Value.GetString();
+                if (doc.RootElement.TryGetProperty("ints", out JsonElement ints))
+                    foreach (JsonProperty p in ints.EnumerateObject()) values[p.Name] = p.Value.GetInt32();
+                if (doc.RootElement.TryGetProperty("strings", out JsonElement strings))
+                    foreach (JsonProperty p in strings.EnumerateObject()) values[p.Name] = p.Value.GetString();
             }
         }
 
@@ -154,35 +154,17 @@ namespace UnityEngine
             return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static bool HasKey(string key)
         {
             return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
         }
 
         static void Set(string key, object value)
@@ -197,11 +179,10 @@ namespace UnityEngine
             Dictionary<string, Dictionary<string, object>> file = new Dictionary<string, Dictionary<string, object>>
             {
                 ["ints"] = new Dictionary<string, object>(),
-                ["floats"] = new Dictionary<string, object>(),
                 ["strings"] = new Dictionary<string, object>()
             };
             foreach (KeyValuePair<string, object> pair in values)
-                file[pair.Value is int ? "ints" : pair.Value is float ? "floats" : "strings"][pair.Key] = pair.Value;
+                file[pair.Value is int ? "ints" : "strings"][pair.Key] = pair.Value;
             File.WriteAllText(Path.Combine(folder, FileName), JsonSerializer.Serialize(file, new JsonSerializerOptions { WriteIndented = true }));
         }
     }
@@ -335,7 +316,7 @@ namespace UnityEngine
 
     /// <summary>A download over HTTP (GET, or POST with a form) or from disk (file://).</summary>
     [Obsolete("Use UnityWebRequest, a fully featured replacement which is more efficient and has additional features")]
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -376,11 +357,6 @@ namespace UnityEngine
                 WaitDone();
                 return data;
             }
-        }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
         }
 
         public Texture2D texture
@@ -426,10 +402,6 @@ namespace UnityEngine
             }
         }
 
-        public void Dispose()
-        {
-        }
-
         public override string ToString()
         {
             return "WWW " + url + (failure != null ? " error: " + failure : " (" + data.Length + " bytes) " + Encoding.UTF8.GetString(data));
@@ -438,7 +410,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
@@ -450,8 +421,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
     }
 
     public class TextMesh : Component

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
     }
 
     public class Text : Graphic
@@ -35,12 +34,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : MonoBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -50,7 +44,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 }
@@ -87,19 +81,7 @@ namespace UnityEngine.EventSystems
         PointerExit,
         PointerDown,
         PointerUp,
-        PointerClick,
-        Drag,
-        Drop,
-        Scroll,
-        UpdateSelected,
-        Select,
-        Deselect,
-        Move,
-        InitializePotentialDrag,
-        BeginDrag,
-        EndDrag,
-        Submit,
-        Cancel
+        PointerClick
     }
 
     public class EventTrigger : MonoBehaviour, IPointerClickHandler

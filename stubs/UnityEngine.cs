@@ -76,11 +76,6 @@ namespace UnityEngine
             else Engine.destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -167,11 +162,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (Type type in types) AddComponent(type);
-        }
-
         public Transform transform { get; internal set; }
 
         public GameObject gameObject
@@ -202,11 +192,6 @@ namespace UnityEngine
             Engine.DispatchActivation(this, before);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -233,30 +218,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             foreach (Component c in components)
                 if (c is T t) list.Add(t);
             return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -276,16 +243,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -300,12 +257,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.activeInHierarchy && go.name == name) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -328,19 +279,9 @@ namespace UnityEngine
             set { go.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return go.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -348,20 +289,11 @@ namespace UnityEngine
             return go.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return go.GetComponentInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return go.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -405,21 +337,6 @@ namespace UnityEngine
             return Engine.StartRoutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.stopped = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.routines)
-                if (c.owner == this) c.stopped = true;
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class YieldInstruction
@@ -488,7 +405,6 @@ namespace UnityEngine
         }
 
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -496,11 +412,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Engine.Print(message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogWarning(object message)
-        {
-            Engine.Print("Warning: " + message);
         }
 
         public static void LogError(object message)
@@ -520,25 +431,11 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
         {
         }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
-        {
-        }
     }
 
     public static class Application
     {
         public static string version = "1.0";
-
-        public static string persistentDataPath
-        {
-            get { return PlayerPrefs.folder ?? System.IO.Path.GetTempPath(); }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
 
         // The device would open a browser; the stand-in prints the address.
         public static void OpenURL(string url)
@@ -635,14 +532,12 @@ namespace UnityEngine
             exceptions.Clear();
             loadingDepth = 0;
             Time.time = 0f;
-            Time.frameCount = 0;
             SceneManager.ResetActive();
         }
 
         static void Frame()
         {
             inFrame = true;
-            Time.frameCount++;
             Time.time += FrameTime;
             RunPendingStarts();
             Physics2D.StepCollisions();

@@ -200,7 +200,7 @@ public class NetworkTests : IDisposable
     static (string, Vector2) Shown(Component ad)
     {
         Sprite sprite = ad.GetComponent<Image>().sprite;
-        return (sprite.name, sprite.rect.size);
+        return (sprite.name, new Vector2(sprite.rect.width, sprite.rect.height));
     }
 
     /// <summary>A blank PNG of the given size in the temp folder, as a file:// address.</summary>
