@@ -7,17 +7,10 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public abstract class Tween
+    public abstract class Tweener
     {
-        internal float duration;
-        internal float elapsed;
-
         // Advances by one frame; false once the tween is over and drops out.
         internal abstract bool Step(float deltaTime);
-    }
-
-    public abstract class Tweener : Tween
-    {
     }
 
     // Moves a transform's localPosition.y from its value at creation to the end value.
@@ -26,7 +19,9 @@ namespace DG.Tweening
         readonly Transform target;
         readonly float from;
         readonly float to;
+        readonly float duration;
         readonly bool snapping;
+        float elapsed;
 
         internal LocalMoveYTweener(Transform target, float endValue, float duration, bool snapping)
         {
@@ -64,10 +59,10 @@ namespace DG.Tweening
     // Not the library's API: the running tweens, stepped by the engine's frame hook.
     internal static class TweenManager
     {
-        static readonly List<Tween> active = new List<Tween>();
+        static readonly List<Tweener> active = new List<Tweener>();
         static readonly Action step = Step;
 
-        internal static void Add(Tween tween)
+        internal static void Add(Tweener tween)
         {
             active.Add(tween);
             // Registered once; checked on each add in case the engine's hooks were cleared.
@@ -77,7 +72,7 @@ namespace DG.Tweening
         static void Step()
         {
             float deltaTime = Time.deltaTime;
-            foreach (Tween tween in active.ToArray())
+            foreach (Tweener tween in active.ToArray())
             {
                 if (!tween.Step(deltaTime)) active.Remove(tween);
             }

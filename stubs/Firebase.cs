@@ -15,12 +15,6 @@ namespace Firebase
     public enum DependencyStatus
     {
         Available,
-        UnavailableDisabled,
-        UnavailableInvalid,
-        UnavailableMissing,
-        UnavailablePermission,
-        UnavailableUpdaterequired,
-        UnavailableUpdating,
         UnavailableOther
     }
 
@@ -66,40 +60,24 @@ namespace Firebase.RemoteConfig
         {
             get { return value ?? string.Empty; }
         }
-
-        public long LongValue
-        {
-            get
-            {
-                long result;
-                return long.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
-            }
-        }
-
-        public bool BooleanValue
-        {
-            get
-            {
-                string s = StringValue.Trim().ToLowerInvariant();
-                return s == "true" || s == "1" || s == "yes" || s == "on";
-            }
-        }
     }
 
     public sealed class ConfigInfo
     {
-        internal ConfigInfo(LastFetchStatus status, FetchFailureReason reason, DateTime fetchTime, DateTime throttledEndTime)
+        internal ConfigInfo(LastFetchStatus status, FetchFailureReason reason)
         {
             LastFetchStatus = status;
             LastFetchFailureReason = reason;
-            FetchTime = fetchTime;
-            ThrottledEndTime = throttledEndTime;
         }
 
         public LastFetchStatus LastFetchStatus { get; private set; }
         public FetchFailureReason LastFetchFailureReason { get; private set; }
-        public DateTime FetchTime { get; private set; }
-        public DateTime ThrottledEndTime { get; private set; }
+
+        // Nothing throttles here.
+        public DateTime ThrottledEndTime
+        {
+            get { return DateTime.MinValue; }
+        }
     }
 
     public sealed class FirebaseRemoteConfig
@@ -162,11 +140,11 @@ namespace Firebase.RemoteConfig
                 if (values != null)
                 {
                     fetched = values;
-                    info = new ConfigInfo(LastFetchStatus.Success, info.LastFetchFailureReason, DateTime.UtcNow, info.ThrottledEndTime);
+                    info = new ConfigInfo(LastFetchStatus.Success, info.LastFetchFailureReason);
                 }
                 else
                 {
-                    info = new ConfigInfo(LastFetchStatus.Failure, FetchFailureReason.Error, info.FetchTime, info.ThrottledEndTime);
+                    info = new ConfigInfo(LastFetchStatus.Failure, FetchFailureReason.Error);
                 }
             }
             return Task.CompletedTask;
@@ -200,7 +178,7 @@ namespace Firebase.RemoteConfig
 
         private static ConfigInfo NewInfo()
         {
-            return new ConfigInfo(LastFetchStatus.Pending, FetchFailureReason.Invalid, DateTime.MinValue, DateTime.MinValue);
+            return new ConfigInfo(LastFetchStatus.Pending, FetchFailureReason.Invalid);
         }
 
         private static Dictionary<string, string> ReadFile(string path)

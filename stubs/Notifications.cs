@@ -9,32 +9,20 @@ namespace Assets.SimpleAndroidNotifications
     public enum NotificationIcon
     {
         Bell,
-        Clock,
-        Event,
-        Heart,
-        Message,
-        Star
+        Message
     }
 
     // Stand-in addition: one scheduled notification as the device keeps it.
     public sealed class ScheduledNotification
     {
-        internal ScheduledNotification(int id, TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
+        internal ScheduledNotification(TimeSpan delay, string message)
         {
-            Id = id;
             Delay = delay;
-            Title = title;
             Message = message;
-            SmallIconColor = smallIconColor;
-            SmallIcon = smallIcon;
         }
 
-        public int Id { get; private set; }
         public TimeSpan Delay { get; private set; }
-        public string Title { get; private set; }
         public string Message { get; private set; }
-        public Color SmallIconColor { get; private set; }
-        public NotificationIcon SmallIcon { get; private set; }
     }
 
     public static class NotificationManager
@@ -61,7 +49,7 @@ namespace Assets.SimpleAndroidNotifications
             lock (gate)
             {
                 id = ++lastId;
-                scheduled.Add(new ScheduledNotification(id, delay, title, message, smallIconColor, smallIcon));
+                scheduled.Add(new ScheduledNotification(delay, message));
             }
             Debug.Log("Notification in " + delay + ": " + title + ": " + message);
             return id;

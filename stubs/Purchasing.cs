@@ -17,33 +17,23 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        PurchasingUnavailable
     }
 
     public interface IStoreListener
@@ -78,37 +68,27 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        internal ProductMetadata(string currencyCode, decimal localizedPrice)
         {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
             isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
 
-        public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
-        public string localizedDescription { get; private set; }
         public string isoCurrencyCode { get; private set; }
         public decimal localizedPrice { get; private set; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
             this.metadata = metadata;
-            this.availableToPurchase = availableToPurchase;
         }
 
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get; private set; }
         public bool hasReceipt { get; internal set; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
@@ -118,11 +98,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] items)
         {
             this.items = items;
-        }
-
-        public Product[] all
-        {
-            get { return items; }
         }
 
         public Product WithID(string id)
@@ -193,7 +168,7 @@ namespace UnityEngine.Purchasing
                 ProductMetadata m = TestStore.OfferFor(d.id);
                 if (m != null)
                 {
-                    offered.Add(new Product(d, m, true));
+                    offered.Add(new Product(d, m));
                 }
             }
             if (offered.Count == 0)
@@ -230,19 +205,16 @@ namespace UnityEngine.Purchasing
                 if (product == null)
                 {
                     Product unknown = new Product(new ProductDefinition(productId, ProductType.Consumable),
-                        new ProductMetadata(string.Empty, string.Empty, string.Empty, string.Empty, 0m), false);
+                        new ProductMetadata(string.Empty, 0m));
                     listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable);
                     return;
                 }
-                string transaction = TestStore.NextPaidTransaction();
-                if (transaction == null)
+                if (!TestStore.Pays())
                 {
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     return;
                 }
                 product.hasReceipt = true;
-                product.transactionID = transaction;
-                product.receipt = "{\"Store\":\"TestStore\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
         }
@@ -255,15 +227,13 @@ namespace UnityEngine.Purchasing
         private static readonly object gate = new object();
         private static readonly Dictionary<string, ProductMetadata> offers = new Dictionary<string, ProductMetadata>();
         private static bool pays;
-        private static int transactions;
 
         // Test-only: the store offers this product id at this price, read by the next Initialize.
         public static void Offer(string id, decimal price, string isoCurrencyCode)
         {
             lock (gate)
             {
-                string priceString = price.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + " " + isoCurrencyCode;
-                offers[id] = new ProductMetadata(priceString, id, string.Empty, isoCurrencyCode, price);
+                offers[id] = new ProductMetadata(isoCurrencyCode, price);
             }
         }
 
@@ -295,16 +265,11 @@ namespace UnityEngine.Purchasing
             }
         }
 
-        internal static string NextPaidTransaction()
+        internal static bool Pays()
         {
             lock (gate)
             {
-                if (!pays)
-                {
-                    return null;
-                }
-                transactions++;
-                return "test-" + transactions;
+                return pays;
             }
         }
     }

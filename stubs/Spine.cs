@@ -69,28 +69,7 @@ namespace Spine
     public class SkeletonData
     {
         public readonly List<BoneData> Bones = new List<BoneData>();
-        public readonly List<EventData> Events = new List<EventData>();
         public readonly List<Animation> Animations = new List<Animation>();
-
-        public string Name { get; set; }
-
-        public BoneData FindBone(string boneName)
-        {
-            foreach (BoneData bone in Bones)
-            {
-                if (bone.Name == boneName) return bone;
-            }
-            return null;
-        }
-
-        public EventData FindEvent(string eventDataName)
-        {
-            foreach (EventData data in Events)
-            {
-                if (data.Name == eventDataName) return data;
-            }
-            return null;
-        }
 
         public Animation FindAnimation(string animationName)
         {
@@ -137,14 +116,7 @@ namespace Spine
                         {
                             foreach (JsonElement key in value.EnumerateArray())
                             {
-                                string name = key[0].GetString();
-                                EventData eventData = data.FindEvent(name);
-                                if (eventData == null)
-                                {
-                                    eventData = new EventData(name);
-                                    data.Events.Add(eventData);
-                                }
-                                animation.keyedEvents.Add(new Event(key[1].GetSingle(), eventData));
+                                animation.keyedEvents.Add(new Event(key[1].GetSingle(), new EventData(key[0].GetString())));
                             }
                         }
                         animation.keyedEvents.Sort((a, b) => a.Time.CompareTo(b.Time));
@@ -170,7 +142,7 @@ namespace Spine
         public float X { get; set; }
         public float Y { get; set; }
 
-        /// <summary>Position in skeleton space, mirrored by the skeleton's flip.</summary>
+        /// <summary>Position in skeleton space; X is mirrored by the skeleton's FlipX.</summary>
         public float WorldX
         {
             get { return Skeleton.FlipX ? -X : X; }
@@ -178,7 +150,7 @@ namespace Spine
 
         public float WorldY
         {
-            get { return Skeleton.FlipY ? -Y : Y; }
+            get { return Y; }
         }
 
         public void SetToSetupPose()
@@ -200,7 +172,6 @@ namespace Spine
 
         public SkeletonData Data { get; private set; }
         public bool FlipX { get; set; }
-        public bool FlipY { get; set; }
 
         public Bone FindBone(string boneName)
         {
@@ -246,27 +217,10 @@ namespace Spine
 
         public Animation Animation { get; internal set; }
         public TrackEntry Next { get; internal set; }
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
 
         /// <summary>For a queued entry: the previous entry's track time at which this one begins.</summary>
         public float Delay { get; set; }
-
-        /// <summary>Seconds since this entry began.</summary>
-        public float TrackTime
-        {
-            get { return (float)time; }
-            set
-            {
-                time = value;
-                lastTime = value > 0 ? value : -1;
-            }
-        }
-
-        public override string ToString()
-        {
-            return Animation == null ? "<none>" : Animation.Name;
-        }
     }
 
     /// <summary>
@@ -301,7 +255,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = NewEntry(trackIndex, animationName, loop);
+            TrackEntry entry = NewEntry(animationName, loop);
             while (tracks.Count <= trackIndex) tracks.Add(null);
             tracks[trackIndex] = entry;
             OnStart(entry);
@@ -319,7 +273,7 @@ namespace Spine
             if (last == null) return SetAnimation(trackIndex, animationName, loop);
             while (last.Next != null) last = last.Next;
 
-            TrackEntry entry = NewEntry(trackIndex, animationName, loop);
+            TrackEntry entry = NewEntry(animationName, loop);
             if (delay <= 0)
             {
                 double duration = last.Animation.Duration;
@@ -335,12 +289,6 @@ namespace Spine
         public TrackEntry GetCurrent(int trackIndex)
         {
             return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
-        }
-
-        /// <summary>Empties the track, and its queue, without firing Complete.</summary>
-        public void ClearTrack(int trackIndex)
-        {
-            if (trackIndex >= 0 && trackIndex < tracks.Count) tracks[trackIndex] = null;
         }
 
         public void ClearTracks()
@@ -442,7 +390,7 @@ namespace Spine
             return true;
         }
 
-        TrackEntry NewEntry(int trackIndex, string animationName, bool loop)
+        TrackEntry NewEntry(string animationName, bool loop)
         {
             Animation animation = null;
             if (Data != null && Data.SkeletonData != null) animation = Data.SkeletonData.FindAnimation(animationName);
@@ -451,7 +399,6 @@ namespace Spine
 
             TrackEntry entry = new TrackEntry();
             entry.Animation = animation;
-            entry.TrackIndex = trackIndex;
             entry.Loop = loop;
             return entry;
         }
@@ -487,7 +434,6 @@ namespace Spine.Unity
             if (skeletonData == null || !ReferenceEquals(loadedJSON, skeletonJSON))
             {
                 skeletonData = new SkeletonJson().ReadSkeletonData(new StringReader(skeletonJSON.text));
-                skeletonData.Name = skeletonJSON.name;
                 loadedJSON = skeletonJSON;
             }
             return skeletonData;
@@ -500,7 +446,6 @@ namespace Spine.Unity
     public abstract class SkeletonComponent : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public float timeScale = 1f;
 
         Skeleton instanceSkeleton;
         Spine.AnimationState instanceState;
@@ -545,7 +490,7 @@ namespace Spine.Unity
 
         void Update()
         {
-            CurrentState.Update(Time.deltaTime * timeScale);
+            CurrentState.Update(Time.deltaTime);
         }
     }
 
@@ -586,8 +531,6 @@ namespace Spine.Unity
     /// </summary>
     public class BoneFollower : MonoBehaviour
     {
-        public SkeletonAnimation skeletonRenderer;
-        public string boneName;
         public bool followBoneRotation = true;
         public bool followSkeletonFlip = true;
     }
