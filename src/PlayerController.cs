@@ -95,6 +95,8 @@ public class PlayerController : MonoBehaviour {
 		if (isIronMan && arm != PLAYER_ARMS.SWORD && arm != PLAYER_ARMS.GATLING_GUN)
 			return;
 		GamePlayUIHandle.Instance.OnLockJoyStick();
+		OnCancelBurningMonster();
+		OnCancelDisChargingMonster();
 		PLAYER_ARMS oldArm = playerArms;
 		playerArms = arm;
 		if (isIronMan)
@@ -111,6 +113,8 @@ public class PlayerController : MonoBehaviour {
 		if (isIronMan || GameManager.Instance.gameState != GAME_STATE.PLAYING)
 			return;
 		isIronMan = true;
+		OnCancelBurningMonster();
+		OnCancelDisChargingMonster();
 		if (playerArms != PLAYER_ARMS.GATLING_GUN)
 			playerArms = PLAYER_ARMS.SWORD;
 		playerAnimation.OnHide();

@@ -210,6 +210,32 @@ public class GamePlayTests
     }
 
     [Fact]
+    public void ChangingArmOrEnteringTheMechEndsTheFlameAndTheDischarge()
+    {
+        PlayerController player = Play(PLAYER_ARMS.FIRE_GUN, PLAYER_ARMS.THUNDER_GUN);
+        Click("HUD/listGunEquiped1");
+        Engine.Frames(20);
+        player.OnPressAttack(false);
+        Engine.Frames(30);
+        Click("HUD/listGunEquiped0");
+        Engine.Frames(100);
+        float hp = Hp("Zombie1");
+        Engine.Frames(100);
+        Assert.False(player.playerFireGun.gameObject.activeSelf);
+        Assert.Equal(hp, Hp("Zombie1"));
+
+        player.OnReleaseAttack();
+        Click("HUD/listGunEquiped2");
+        Engine.Frames(20);
+        player.OnPressAttack(false);
+        Engine.Frames(6);
+        Assert.True(player.playerThunderGun.isDischarging);
+        player.OnShowPlayerIronAnimation();
+        Assert.False(player.playerThunderGun.isDischarging);
+        Assert.False(player.playerThunderGun.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ThunderGunShocksOnlyTheFirstMonsterWithinFourUnits()
     {
         PlayerController player = Hold(PLAYER_ARMS.THUNDER_GUN);
