@@ -1,6 +1,6 @@
 /*
- * Keeps the day's state across scenes: whether today's check-in gift is still to be granted, and
- * the rank of the level being played.
+ * Keeps the day's state across scenes: whether today's check-in gift is still to be granted (saved),
+ * and the rank of the level being played.
  */
 using UnityEngine;
 
@@ -9,8 +9,12 @@ public class GameAnalys : MonoBehaviour {
 
 	/// <summary>
 	/// Set by GameManager on the first launch of a day; Checkin clears it once the gift is granted.
+	/// Saved, so a gift not yet granted waits for the calendar across restarts.
 	/// </summary>
-	public bool isDailyReward;
+	public bool isDailyReward {
+		get { return PlayerPrefs.GetInt("DailyReward") == 1; }
+		set { PlayerPrefs.SetInt("DailyReward", value ? 1 : 0); }
+	}
 
 	/// <summary>
 	/// The level's stars from the share of the player's hp left: 3 from 70%, 2 from 40%, else 1.

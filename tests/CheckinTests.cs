@@ -36,6 +36,16 @@ public class CheckinTests
     }
 
     [Fact]
+    public void AGiftNotGrantedBeforeARestartIsGrantedOnceAfterIt()
+    {
+        World.Boot(("Story", 1));
+        int gold = GameManager.Instance.gold;
+        World.Restart();
+        World.Find<Checkin>("Checkin").OnShow();
+        Assert.Equal(gold + GameManager.Instance.checkinGiftData.dailyGifts[0].quantity, GameManager.Instance.gold);
+    }
+
+    [Fact]
     public void NextDayMarksTodayDoneAndGrantsAgain()
     {
         World.Boot(("Story", 1));
