@@ -82,6 +82,21 @@ public static class Scenes
             h.uiEquip = equip;
         });
 
+        BuildStore();
+
+        Transform wheel = new GameObject("LuckyWheel").transform;
+        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Mark("HighLight", t.transform)));
+
+        Also<Image>(Make<BannerAdsItemController>("BannerAds"));
+        FullHorizontalAdsItemController horizontal = Make<FullHorizontalAdsItemController>("FullHorizontalAds");
+        Also<Image>(horizontal);
+        Also<Image>(Make<FullVerticalAdsItemController>("FullVerticalAds"));
+        Make<ShowFullHorizontalAdsController>("ShowFullHorizontalAds", null, s => s.fullHorizontalAds = horizontal.gameObject);
+    }
+
+    /// <summary>The store with its cards and the gold trade, which the equipment popup opens in both scenes.</summary>
+    static void BuildStore()
+    {
         UIStoreHandle store = Make<UIStoreHandle>("UIStore");
         Transform panel = store.panelStore.transform;
         Make<UIStoreItem>("StoreItem", panel, s => s.idProduct = "diamond.smallpack");
@@ -96,15 +111,6 @@ public static class Scenes
             b.listTxtPack = new List<Text>();
             for (int i = 0; i < counts["listTxtPack"]; i++) b.listTxtPack.Add(Make<Text>("Pack" + i, b.panelBuyGold.transform));
         });
-
-        Transform wheel = new GameObject("LuckyWheel").transform;
-        for (int i = 0; i < 12; i++) Make<ItemLuckyWheelController>("Tile" + i, wheel, t => t.HighLight = Hidden(Mark("HighLight", t.transform)));
-
-        Also<Image>(Make<BannerAdsItemController>("BannerAds"));
-        FullHorizontalAdsItemController horizontal = Make<FullHorizontalAdsItemController>("FullHorizontalAds");
-        Also<Image>(horizontal);
-        Also<Image>(Make<FullVerticalAdsItemController>("FullVerticalAds"));
-        Make<ShowFullHorizontalAdsController>("ShowFullHorizontalAds", null, s => s.fullHorizontalAds = horizontal.gameObject);
     }
 
     static void BuildMap()
@@ -112,6 +118,7 @@ public static class Scenes
         Make<ResourceMapHandle>("ResourceMap");
         Make<UIMapHandle>("UIMap");
         Hidden(Make<UIEquipPanel>("UIEquipPanel"));
+        BuildStore();
         foreach (MAP_TYPES type in Enum.GetValues(typeof(MAP_TYPES)))
             Make<ModelMapUnlock>("Map" + type, null, m => m.type = type);
     }
@@ -360,6 +367,8 @@ public static class Scenes
                     calendar.listCheckinGift[i].transform.localPosition = new Vector3(i % 10 * 100, -(i / 10) * 100, 0);
                 break;
             case UIEquip equip:
+                Hidden(equip.stickmanPanel);
+                Hidden(equip.skillPanel);
                 Also<Button>(equip.btnWeaponDeactive.transform).onClick.AddListener(equip.OnClickWeaponButton);
                 Also<Button>(equip.btnStickmanDeactive.transform).onClick.AddListener(equip.OnClickStickmanButton);
                 Also<Button>(equip.btnSkillDeactive.transform).onClick.AddListener(equip.OnClickSkillButton);

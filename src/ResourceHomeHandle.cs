@@ -39,7 +39,7 @@ public class ResourceHomeHandle : MonoBehaviour {
 	}
 
 	public Sprite OnGetIconItem(ITEM_TYPE type){
-		return Resources.Load<Sprite>("Items/" + type);
+		return type == ITEM_TYPE.NONE ? spriteItemNull : Resources.Load<Sprite>("Items/" + type);
 	}
 
 	public Sprite OnGetIconWeaponArm(PLAYER_ARMS type){

@@ -32,7 +32,7 @@ public class UILevelHandle : MonoBehaviour {
 	public void OnRefreshItemUse(){
 		for (int i = 0; i < listImgItem.Count; i++) {
 			ModelItem model = GameManager.Instance.OnGetModelItems(i);
-			listImgItem[i].sprite = model.type == ITEM_TYPE.NONE ? ResourceMapHandle.Instance.spriteItemNull : ResourceMapHandle.Instance.OnGetIconItem(model.type);
+			listImgItem[i].sprite = ResourceMapHandle.Instance.OnGetIconItem(model.type);
 			listTxtItem[i].text = "x" + model.quantity.get();
 		}
 	}

@@ -86,6 +86,7 @@ public class EquipTests
         Assert.Equal(new[] { PLAYER_ARMS.SWORD, PLAYER_ARMS.BOW, PLAYER_ARMS.AK47 }, GameManager.Instance.OnGetListArmEquiped());
         Assert.Equal(ITEM_TYPE.BLOOD_BOX, GameManager.Instance.OnGetModelItems(0).type);
         Assert.Equal("x1", panel.txtEquipItemSlot1.text);
+        Assert.Equal("spriteItemNull", panel.EquipItemSlot2Icon.sprite.name);
 
         World.Click(panel.btnArmEquipSlot2);
         World.Click(panel.btnUpgradeOn);
