@@ -307,11 +307,6 @@ namespace UnityEngine
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
-        }
     }
 
     /// <summary>A download over HTTP (GET, or POST with a form) or from disk (file://).</summary>
@@ -335,11 +330,6 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return task.IsCompleted; }
-        }
 
         public string error
         {
@@ -420,7 +410,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
     }
 
     public class TextMesh : Component
@@ -431,8 +420,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
 
         public bool isPlaying { get; private set; }
 
@@ -442,16 +429,9 @@ namespace UnityEngine
             if (clip != null) Engine.Print("Sound: " + clip.name);
         }
 
-        public void Play()
-        {
-            if (clip == null) return;
-            isPlaying = true;
-            Engine.Print("Music: " + clip.name);
-        }
-
+        // Nothing here starts music, so there is none to stop.
         public void Stop()
         {
-            if (isPlaying && clip != null) Engine.Print("Music stopped: " + clip.name);
             isPlaying = false;
         }
     }

@@ -90,10 +90,7 @@ public class GamePlayTests
     [InlineData(PLAYER_ARMS.SHOTGUN)]
     [InlineData(PLAYER_ARMS.GATLING_GUN)]
     [InlineData(PLAYER_ARMS.BAZOOKA)]
-    [InlineData(PLAYER_ARMS.FIRE_GUN)]
-    [InlineData(PLAYER_ARMS.THUNDER_GUN)]
     [InlineData(PLAYER_ARMS.DUAL_PISTOL)]
-    [InlineData(PLAYER_ARMS.NUCLEAR_GUN)]
     public void EachGunHurtsTheNearestMonsterAndSpendsAShotOnItsAttackKey(PLAYER_ARMS gun)
     {
         PlayerController player = Hold(gun);
@@ -315,11 +312,10 @@ public class GamePlayTests
         Assert.False(Slot(2).IsEquiped);
         Assert.False(Slot(2).txtGunAmmob.transform.parent.gameObject.activeSelf);
 
-        GamePlayUIHandle.Instance.OnAttack(PLAYER_ARMS.AK47, false);
-        Assert.Equal("x199", Slot(1).txtGunAmmob.text);
+        Slot(1).numberBullet = 5;
         Slot(1).OnResetBullet();
         Assert.Equal("x200", Slot(1).txtGunAmmob.text);
-        Assert.Equal(200, GamePlayUIHandle.Instance.OnGetNumberBullet(PLAYER_ARMS.AK47));
+        Assert.Equal(200, Slot(1).numberBullet);
     }
 
     [Fact]

@@ -13,11 +13,12 @@ public class StoreTests : IDisposable
 {
     const string Left = "diamond.left.starterpack";
     const string Card = "UIStore/panelStore/";
+    readonly string statsUrl = Scenes.statsUrl;
 
     public void Dispose()
     {
         TestStore.Reset();
-        Scenes.statsUrl = null;
+        Scenes.statsUrl = statsUrl;
     }
 
     static string Text(string path)

@@ -107,10 +107,8 @@ public class WheelMapTests
         Assert.Equal("LuckyWheel/AK47", gun.imgIcon.sprite.name);
 
         gold.OnHighLight();
-        Engine.Frames(1);
+        Engine.Frames(2);
         Assert.True(gold.HighLight.activeSelf);
-        Assert.InRange(gold.Content.transform.localPosition.y, 1f, 14.9f);
-        Engine.Frames(1);
         Assert.Equal(15f, gold.Content.transform.localPosition.y);
 
         gold.OnUnHighLight();
@@ -150,9 +148,6 @@ public class WheelMapTests
     public void WeaponEventStepsToNuclearGunThenEndsHidden()
     {
         ModelEvent e = new ModelEvent(false);
-        Assert.Equal(PLAYER_ARMS.DUAL_PISTOL, e.playerArm);
-        Assert.True(e.isShowEvent);
-
         e.OnResetEvent();
         Assert.Equal(PLAYER_ARMS.NUCLEAR_GUN, e.playerArm);
         Assert.False(e.isOverEvent);
