@@ -22,7 +22,7 @@ public class HookController : MonoBehaviour {
 		_collider2D.enabled = false;
 	}
 
-	void OnTrigger2DEnter(Collider2D other){
+	void OnTriggerEnter2D(Collider2D other){
 		if (other.tag == "Player") {
 			_collider2D.enabled = false;
 			PlayerController.Instance.OnGetButcherHook (this.gameObject.transform);

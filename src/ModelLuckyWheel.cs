@@ -191,9 +191,9 @@ public class ModelLuckyWheel
         return false;
     }
     /// <summary>
-    /// Roll r in 0-99. Below 90 (90%) returns one of indexes 0-7, and the remaining 10% returns one
-    /// of 8-11. Range's integer upper bound is exclusive, so Range(0, 8) yields 0 to 7. It needs
-    /// the 12 items from MixFreeWheel or the index throws.
+    /// Roll r in 0-99. Below 90 (90%) returns one of the rate-0 indexes 0-8, and the remaining 10%
+    /// returns one of the rate-1 indexes 9-11. Range's integer upper bound is exclusive, so
+    /// Range(0, 9) yields 0 to 8. It needs the 12 items from MixFreeWheel or the index throws.
     /// </summary>
     public ModelItemLuckyWheel getRandomFreeWheel()
     {
@@ -201,12 +201,12 @@ public class ModelLuckyWheel
         if (r < 90)//neu rate < 90
         {
 
-            r = UnityEngine.Random.Range(0, 8);//random cua vi tri trong mang
+            r = UnityEngine.Random.Range(0, 9);//random cua vi tri trong mang
             return ItemShowingFreeWheel[r];
         }
         else
         {
-            r = UnityEngine.Random.Range(8, 12);//random cua vi tri trong mang
+            r = UnityEngine.Random.Range(9, 12);//random cua vi tri trong mang
             return ItemShowingFreeWheel[r];
         }
 

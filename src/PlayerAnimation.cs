@@ -233,13 +233,11 @@ public class PlayerAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes both orders only when both differ from the current values. Example: with body 5 and
-    /// leg 4, calling with (5, 6) leaves the leg at 4, because the body already matches and the
-    /// condition fails.
+    /// Writes both orders when either differs from the current value.
     /// </summary>
     public void OnSetLayer(int bodyLayer, int legLayer)
     {
-        if (meshRendererBody.sortingOrder != bodyLayer && meshRendererLeg.sortingOrder != legLayer)
+        if (meshRendererBody.sortingOrder != bodyLayer || meshRendererLeg.sortingOrder != legLayer)
         {
             meshRendererBody.sortingOrder = bodyLayer;
             meshRendererLeg.sortingOrder = legLayer;
@@ -1430,7 +1428,7 @@ public class PlayerAnimation : MonoBehaviour
                         onResetBody();
                         PlayerController.Instance.OnCancelBurningMonster();
                         PlayerController.Instance.isAttackLeft = false;
-                        PlayerController.Instance.isAttackLeft = false;
+                        PlayerController.Instance.isAttackRight = false;
                     }
                 }
                 break;
@@ -1455,14 +1453,14 @@ public class PlayerAnimation : MonoBehaviour
                         onResetLeg();
                         onResetBody();
                         PlayerController.Instance.isAttackLeft = false;
-                        PlayerController.Instance.isAttackLeft = false;
+                        PlayerController.Instance.isAttackRight = false;
                     }
                     else if (GamePlayUIHandle.Instance.OnGetNumberBullet(GameSupport.PLAYER_ARMS.AK47) <= 0)
                     {
                         onResetLeg();
                         onResetBody();
                         PlayerController.Instance.isAttackLeft = false;
-                        PlayerController.Instance.isAttackLeft = false;
+                        PlayerController.Instance.isAttackRight = false;
                     }
                 }
                 break;
@@ -1807,8 +1805,8 @@ public class PlayerAnimation : MonoBehaviour
     /// Clears the press count and flag for whichever side was attacking, then picks the idle side
     /// from the leg state and replays through OnSetAnimationBody. Example: body ATTACK_LEFT with
     /// legs RUN_RIGHT clears the left count and flag, sets IDE_RIGHT and plays the held weapon's
-    /// idle facing right. If the legs are in any other state, the body state keeps its current
-    /// value.
+    /// idle facing right. If the legs are in any other state, the body idles toward the side it
+    /// attacked.
     /// </summary>
     private void onResetBody()
     {
@@ -1817,6 +1815,8 @@ public class PlayerAnimation : MonoBehaviour
             case GameSupport.PLAYER_BODY_STATE.ATTACK_LEFT:
                 PlayerController.Instance.countAttackLeft = 0;
                 PlayerController.Instance.isAttackLeft = false;
+
+                PlayerController.Instance.playerBodyState = GameSupport.PLAYER_BODY_STATE.IDE_LEFT;
                 break;
             case GameSupport.PLAYER_BODY_STATE.ATTACK_RIGHT:
                 PlayerController.Instance.countAttackRight = 0;

@@ -18,8 +18,7 @@ public class PlayerSword : MonoBehaviour
     const float SPEED_ROTATION = 9f;
     const float MAX_DEGREE = 90f;
     /// <summary>
-    /// degree is set back to 0 only when the limit is passed, so a sweep cut short by a hit leaves
-    /// its angle for the next activation.
+    /// Set back to 0 on each activation, so a sweep cut short by a hit still starts upright.
     /// </summary>
     float degree;
     float deltaY;
@@ -28,6 +27,7 @@ public class PlayerSword : MonoBehaviour
 
     void OnEnable()
     {
+        degree = 0f;
         // If the body state is neither attack state, the position and side from the last sweep are
         // kept.
         if (PlayerController.Instance.playerBodyState == GameSupport.PLAYER_BODY_STATE.ATTACK_LEFT)

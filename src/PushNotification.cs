@@ -12,6 +12,7 @@ using UnityEngine;
 using System;
 using Assets.SimpleAndroidNotifications;
 using Firebase;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using System.Threading.Tasks;
 public class PushNotification : MonoBehaviour {
@@ -99,7 +100,7 @@ public class PushNotification : MonoBehaviour {
 
     public void InitFireBase() {
 
-        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
+        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task => {
             dependencyStatus = task.Result;
             // Only Available goes on to defaults and the fetch. Any other status ends Firebase
             // setup here after logging it.

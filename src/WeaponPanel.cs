@@ -489,9 +489,11 @@ public class WeaponPanel : MonoBehaviour
         }
 
 
-        // Both empty: the slot fields are left as they were, and only the icon sizes are reset.
+        // Both empty: the slot fields are cleared and the icon sizes are reset.
         if (modelSlot1.type == ITEM_TYPE.NONE && modelSlot2.type == ITEM_TYPE.NONE)
         {
+            ItemEquipSlot1 = ITEM_TYPE.NONE;
+            ItemEquipSlot2 = ITEM_TYPE.NONE;
             EquipItemSlot1Icon.SetNativeSize();
             EquipItemSlot2Icon.SetNativeSize();
 

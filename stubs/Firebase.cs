@@ -1,7 +1,7 @@
-// Stand-in for the Firebase Unity SDK (Firebase app and Firebase.RemoteConfig, the old static API): there is
-// no remote server. The dependency check answers Available; a fetch reads the local JSON file of string values
-// named by the environment variable FIREBASE_REMOTE_CONFIG_FILE (Success), and fails with
-// FetchFailureReason.Error when the variable is unset or the file cannot be read.
+// Stand-in for the Firebase Unity SDK (Firebase app, ContinueWithOnMainThread and Firebase.RemoteConfig, the
+// old static API): there is no remote server. The dependency check answers Available; a fetch reads the local
+// JSON file of string values named by the environment variable FIREBASE_REMOTE_CONFIG_FILE (Success), and fails
+// with FetchFailureReason.Error when the variable is unset or the file cannot be read.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +27,18 @@ namespace Firebase
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
             return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        // Queued to the frame loop, which runs it on the main thread.
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, Engine.scheduler);
         }
     }
 }

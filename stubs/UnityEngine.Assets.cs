@@ -311,7 +311,7 @@ namespace UnityEngine
 
     /// <summary>A download over HTTP (GET, or POST with a form) or from disk (file://).</summary>
     [Obsolete("Use UnityWebRequest, a fully featured replacement which is more efficient and has additional features")]
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -390,6 +390,12 @@ namespace UnityEngine
             {
                 failure = e.InnerException?.Message ?? e.Message;
             }
+        }
+
+        public void Dispose()
+        {
+            WaitDone();
+            data = new byte[0];
         }
 
         public override string ToString()

@@ -446,7 +446,7 @@ namespace UnityEngine
         internal static readonly List<Component> pendingActivation = new List<Component>();
         internal static int loadingDepth;
         internal static bool inFrame;
-        static readonly MainThreadScheduler scheduler = new MainThreadScheduler();
+        internal static readonly MainThreadScheduler scheduler = new MainThreadScheduler();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int mainThread = -1;
 
@@ -906,7 +906,7 @@ namespace UnityEngine
             return value;
         }
 
-        sealed class MainThreadScheduler : TaskScheduler
+        internal sealed class MainThreadScheduler : TaskScheduler
         {
             readonly Queue<Task> queue = new Queue<Task>();
 

@@ -58,6 +58,20 @@ public class CheckinTests
     }
 
     [Fact]
+    public void DayEightGrantsTheItemItsTileShows()
+    {
+        World.Boot(("Story", 1));
+        SetCalendarBack(7, 1);
+        World.Restart();
+        Checkin checkin = World.Find<Checkin>("Checkin");
+
+        checkin.OnShow();
+        Assert.Equal(7, GameManager.Instance.OnGetCurrentDayCheckIn());
+        Assert.Equal(ResourceHomeHandle.Instance.spriteItemIron, checkin.listCheckinGift[7].imgIcon.sprite);
+        Assert.Equal(GameManager.Instance.checkinGiftData.dailyGifts[7].quantity, GameManager.Instance.OnGetModelItem(GameSupport.ITEM_TYPE.IRON).quantity.get());
+    }
+
+    [Fact]
     public void SkippedDaysAreMissedAndDayFiveGrantsTheFirstBlock()
     {
         World.Boot(("Story", 1));

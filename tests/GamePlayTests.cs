@@ -156,6 +156,40 @@ public class GamePlayTests
     }
 
     [Fact]
+    public void ASweepCutShortByAHitLeavesTheNextOneStartingUpright()
+    {
+        PlayerController player = Play();
+        GameObject sword = player.playerSword.gameObject;
+        int SweepFrames(bool left)
+        {
+            player.OnPressAttack(left);
+            int frames = 0;
+            for (int f = 0; f < 40; f++)
+            {
+                Engine.Frames(1);
+                if (sword.activeSelf) frames++;
+            }
+            return frames;
+        }
+        SweepFrames(true);
+        int whole = SweepFrames(true);
+        World.Find<MonsterHandle>("Zombie1").transform.position = new Vector3(player.transform.position.x + 2f, 1.2f, 0f);
+        Assert.True(SweepFrames(false) < whole);
+        Assert.Equal(whole, SweepFrames(true));
+    }
+
+    [Fact]
+    public void AnAttackEndedWhileStunnedIdlesTowardItsSide()
+    {
+        PlayerController player = Play();
+        player.OnPressAttack(true);
+        Engine.Frames(2);
+        player.playerLegState = PLAYER_LEG_STATE.STUN;
+        Engine.Frames(30);
+        Assert.Equal(PLAYER_BODY_STATE.IDE_LEFT, player.playerBodyState);
+    }
+
+    [Fact]
     public void AnEmptyGunOrALockedControlDoesNotAttack()
     {
         PlayerController player = Hold(PLAYER_ARMS.AK47);

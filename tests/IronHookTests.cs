@@ -142,6 +142,10 @@ public class IronHookTests
         Assert.Equal(21, items.meshRendererStrong.sortingOrder);
         items.OnCancelAnimationStrong();
         Assert.False(items.skeletonAnimationStrong.gameObject.activeSelf);
+
+        PlayerAnimation player = PlayerController.Instance.playerAnimation;
+        player.OnSetLayer(player.OnGetSortingLayerBody(), 4);
+        Assert.Equal(4, player.OnGetSortingLayerLeg());
     }
 
     [Fact]

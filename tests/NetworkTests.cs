@@ -93,6 +93,7 @@ public class NetworkTests : IDisposable
         Assert.Equal((name, new Vector2(320, 140)), Shown(banner));
         Assert.Equal((name, new Vector2(600, 400)), Shown(horizontal));
         Assert.Equal((name, new Vector2(400, 600)), Shown(vertical));
+        Assert.All(new Component[] { banner, horizontal, vertical }, ad => Assert.Equal(1f, ad.transform.localScale.z));
 
         Engine.Run(() =>
         {
