@@ -1,4 +1,4 @@
-// Issue 8: the 4.GamePlay scene: the player appears, attacks with every arm, spends ammo, changes
+// The 4.GamePlay scene: the player appears, attacks with every arm, spends ammo, changes
 // arm, wins and dies.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 9: the iron mech, the item effects and the butcher hook, in the 4.GamePlay scene.
+// The iron mech, the item effects and the butcher hook, in the 4.GamePlay scene.
 using System.Linq;
 using GameSupport;
 using Spine.Unity;
