@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour {
 		List<PLAYER_ARMS> list = new List<PLAYER_ARMS>();
 		list.Add(PLAYER_ARMS.SWORD);
 		for (int i = 1; i < MODELPLAYERARM.IDArmEquiped.Length; i++) {
-			if (MODELPLAYERARM.IDArmEquiped[i] != -1)
+			if (MODELPLAYERARM.IDArmEquiped[i] != (int)PLAYER_ARMS.NONE)
 				list.Add((PLAYER_ARMS)MODELPLAYERARM.IDArmEquiped[i]);
 		}
 		return list;
@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour {
 		if (type == PLAYER_ARMS.SWORD || !MODELPLAYERARM.ListGunType.Contains(type) || Array.IndexOf(slots, (int)type) > 0)
 			return false;
 		for (int i = 1; i < slots.Length; i++) {
-			if (slots[i] == -1) {
+			if (slots[i] == (int)PLAYER_ARMS.NONE) {
 				slots[i] = (int)type;
 				OnGetPlayerGun(type).OnSetEquipState((int)TYPE_USE_ITEM.USED);
 				onSaveArm();
@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour {
 		int index = Array.IndexOf(slots, (int)type);
 		if (type == PLAYER_ARMS.SWORD || index <= 0)
 			return false;
-		slots[index] = -1;
+		slots[index] = (int)PLAYER_ARMS.NONE;
 		OnGetPlayerGun(type).OnSetEquipState((int)TYPE_USE_ITEM.BOUGHT);
 		onSaveArm();
 		return true;

@@ -41,7 +41,7 @@ public class ModelEvent{
         type++;
         // Example: from arm value 5 the event moves to 6. From 11 the next value is 12, so the
         // event is set to NUCLEAR_GUN, marked over and hidden.
-        if (type > 11)
+        if (type > (int)GameSupport.PLAYER_ARMS.NUCLEAR_GUN)
         {
             playerArm = GameSupport.PLAYER_ARMS.NUCLEAR_GUN;
             isOverEvent = true;

@@ -18,8 +18,8 @@ public class ModelGun : ModelArm {
 	public ModelGun() : base(){
 		modelBullet = new ModelBullet();
 		levelAmmo = 0;
-		// A new gun starts at -1; ModelPlayerArm sets the starting bow to 1.
-		equipState = -1;
+		// A new gun starts NOT_YET; ModelPlayerArm sets the starting bow to USED.
+		equipState = (int)TYPE_USE_ITEM.NOT_YET;
 		numberBullet = 0;
 		numberBulletFullAmmo = 0;
 	}

@@ -17,11 +17,11 @@ public class ModelItem  {
 		name = string.Empty;
 		gold = new ProtectedInteger(0);
 		description = string.Empty;
-		state = -1;
+		state = (int)TYPE_USE_ITEM.NOT_YET;
 		quantity = new ProtectedInteger(0);
 		type = ITEM_TYPE.NONE;
 	}
-	public ModelItem(ITEM_TYPE type, string name, int gold, string description, int state = -1){
+	public ModelItem(ITEM_TYPE type, string name, int gold, string description, int state = (int)TYPE_USE_ITEM.NOT_YET){
 		this.gold = new ProtectedInteger(gold);
 		this.name = name;
 		this.description = description;

@@ -20,14 +20,14 @@ public class ModelPlayerArm {
 		ListModelGun = new List<ModelGun>();
 		ListGunType = new List<PLAYER_ARMS>();
 		IDArmEquiped = new int[3];
-		IDArmEquiped [0] = 0;
-		IDArmEquiped [1] = 1;
-		IDArmEquiped [2] = -1;
+		IDArmEquiped [0] = (int)PLAYER_ARMS.SWORD;
+		IDArmEquiped [1] = (int)PLAYER_ARMS.BOW;
+		IDArmEquiped [2] = (int)PLAYER_ARMS.NONE;
 
 		ListGunType.Add(PLAYER_ARMS.BOW);					//ngay bat dau choi, mo khoa sung cung
 		ModelGun model = DataManager.OnGetModelGunDefault(PLAYER_ARMS.BOW);	//ngay bat dau choi, dat sung equipstate la nhat
 
-		model.OnSetEquipState(1);
+		model.OnSetEquipState((int)TYPE_USE_ITEM.USED);
 		ListModelGun.Add(model);
 		return;
 	}
@@ -37,7 +37,7 @@ public class ModelPlayerArm {
 		ListModelGun = mpa.ListModelGun;
 		ListGunType = mpa.ListGunType;
 		IDArmEquiped = new int[3];
-		IDArmEquiped [0] = 0;
+		IDArmEquiped [0] = (int)PLAYER_ARMS.SWORD;
 		IDArmEquiped [1] = mpa.IDArmEquiped[1];
 		IDArmEquiped [2] = mpa.IDArmEquiped[2];
 	}

@@ -25,15 +25,14 @@ public class ModelPlayerSpell {
 		ListSpellBoughtID.Add(SPELL_TYPE.FLASH);
 		ListSpellBoughtID.Add(SPELL_TYPE.ROCKET_DROP);
 		
-		ModelSpell model = DataManager.OnGetModelSpellDefault(SPELL_TYPE.FLASH, -1);
+		ModelSpell model = DataManager.OnGetModelSpellDefault(SPELL_TYPE.FLASH, (int)TYPE_USE_ITEM.NOT_YET);
 		
-		// State 1 is the equipped value in ModelSpell's state encoding.
-		model.OnSetEquipState(1);
+		model.OnSetEquipState((int)TYPE_USE_ITEM.USED);
 		ListSpellBoughtModel.Add(model);
 		
-		ModelSpell model2 = DataManager.OnGetModelSpellDefault(SPELL_TYPE.ROCKET_DROP, -1);
+		ModelSpell model2 = DataManager.OnGetModelSpellDefault(SPELL_TYPE.ROCKET_DROP, (int)TYPE_USE_ITEM.NOT_YET);
 		
-		model2.OnSetEquipState(1);
+		model2.OnSetEquipState((int)TYPE_USE_ITEM.USED);
 		ListSpellBoughtModel.Add(model2);
 		return;
 	}

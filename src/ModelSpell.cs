@@ -22,18 +22,18 @@ public class ModelSpell  {
 		spellName = string.Empty;
 		gold = new ProtectedInteger(0);
 		description = string.Empty;
-		state = -1;
+		state = (int)TYPE_USE_ITEM.NOT_YET;
 		spellLevel = new ProtectedInteger(0);
 		manaCost = new ProtectedFloat(0);
 		coolDown = new ProtectedFloat(0);
 		type = SPELL_TYPE.NONE;
 	}
 	/// <summary>
-	/// Each numeric argument is wrapped in a new protected instance. State defaults to -1 unless
+	/// Each numeric argument is wrapped in a new protected instance. State defaults to NOT_YET unless
 	/// given, so a spell built without it starts not owned.
 	/// </summary>
 	public ModelSpell(SPELL_TYPE type, string name, int gold, string description,
-	                  int spellLevel, float manaCost, float coolDown, int state = -1){
+	                  int spellLevel, float manaCost, float coolDown, int state = (int)TYPE_USE_ITEM.NOT_YET){
 		this.gold = new ProtectedInteger(gold);
 		this.spellName = name;
 		this.description = description;

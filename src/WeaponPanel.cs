@@ -265,7 +265,7 @@ public class WeaponPanel : MonoBehaviour
 
         // Example: with slot 1 holding an item and slot 2 NONE, an item that is not equipped gets
         // the active Equip button.
-        if (model.state == 1)
+        if (model.state == (int)TYPE_USE_ITEM.USED)
         {
             btnItemUnEquip.gameObject.SetActive(true);
         }
@@ -363,7 +363,7 @@ public class WeaponPanel : MonoBehaviour
             // equipState 1 means equipped, which gives Unequip. Otherwise Equip is active only
             // while a weapon slot is empty; with both slots filled, an unequipped gun gets the
             // disabled Equip.
-            if (model.equipState == 1)
+            if (model.equipState == (int)TYPE_USE_ITEM.USED)
             {
                 btnUnEquip.gameObject.SetActive(true);
             }
@@ -650,7 +650,7 @@ public class WeaponPanel : MonoBehaviour
 
                 ModelGun modelGunItem = GameManager.Instance.OnGetPlayerGun(type);
 
-                if (modelGunItem.equipState == 1)
+                if (modelGunItem.equipState == (int)TYPE_USE_ITEM.USED)
                 {
                     gunItem.OnClickItem();
 
