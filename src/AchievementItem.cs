@@ -163,7 +163,7 @@ public class AchievementItem : MonoBehaviour
                 }
                 else
                 {
-                    this.imgProgress.fillAmount = (float)this.model.currentSteps.get() / (float)this.model.totalSteps;
+                    this.imgProgress.fillAmount = (float)this.model.currentSteps.get() / this.model.totalSteps;
                 }
             }
         }

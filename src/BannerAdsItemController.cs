@@ -35,7 +35,7 @@ public class BannerAdsItemController : MonoBehaviour
                 // Cuts a 320 by 140 area from the texture's bottom-left corner, with the pivot at
                 // bottom-left.
                 GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(Vector2.zero, new Vector2(320, 140)), Vector2.zero);
-                transform.localScale = new Vector3(1, 1, 1);
+                transform.localScale = Vector3.one;
             }
             www.Dispose();
         }

@@ -151,7 +151,7 @@ public class Checkin : MonoBehaviour
                 GameManager.Instance.OnSaveGameDiamond(quantity);
                 break;
             case (int)GIFT_TYPE.GIFT_TYPE_ARM_GATLING_GUN:
-                GameManager.Instance.OnAddNewArm(global::GameSupport.PLAYER_ARMS.GATLING_GUN);
+                GameManager.Instance.OnAddNewArm(PLAYER_ARMS.GATLING_GUN);
                 break;
         }
     }

@@ -34,7 +34,7 @@ public class FullVerticalAdsItemController : MonoBehaviour
             {
                 // Takes a 400 by 600 portrait area from the texture's bottom-left corner.
                 GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(Vector2.zero, new Vector2(400, 600)), Vector2.zero);
-                transform.localScale = new Vector3(1, 1, 1);
+                transform.localScale = Vector3.one;
             }
             www.Dispose();
         }

@@ -17,7 +17,7 @@ public class HookController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_collider2D = GetComponent<Collider2D> ();
-		boneFollower = GetComponent<BoneFollower> () as BoneFollower;
+		boneFollower = GetComponent<BoneFollower> ();
 		boneFollower.followBoneRotation = false;
 		_collider2D.enabled = false;
 	}

@@ -47,7 +47,7 @@ public class IAPHOTItemController : MonoBehaviour
         }
         else
         {
-            txtPrice.text = GameSupport.GameSupportUI.OnGetPrice(idProduct); ;
+            txtPrice.text = GameSupport.GameSupportUI.OnGetPrice(idProduct);
             txtCurrency.text = GameSupport.GameSupportUI.OnGetCurrencyCode();
         }
     }

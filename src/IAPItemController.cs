@@ -85,7 +85,7 @@ public class IAPItemController : MonoBehaviour
         }
         else
         {
-            txtPrice.text = GameSupport.GameSupportUI.OnGetPrice(idProduct); ;
+            txtPrice.text = GameSupport.GameSupportUI.OnGetPrice(idProduct);
             txtCurrencyCode.text = GameSupport.GameSupportUI.OnGetCurrencyCode();
         }
         txtPackName.text = GameSupport.GameSupportUI.OnGetNamePackPurchase(idProduct);

@@ -91,8 +91,7 @@ public class PlayerIronAnimation : MonoBehaviour
 
     void onHandleEventLeg(TrackEntry trackEntry, Spine.Event evt)
     {
-        string SpineEvent = evt.Data.Name;
-        switch (SpineEvent)
+        switch (evt.Data.Name)
         {
             case SpineEventFootStep:
                 SoundManager.Instance.OnPlaySFX("iron_footstep");
@@ -256,9 +255,7 @@ public class PlayerIronAnimation : MonoBehaviour
 
     void onHandleEventBody(TrackEntry trackEntry, Spine.Event evt)
     {
-        string SpineEvent = evt.Data.Name;
-
-        switch (SpineEvent)
+        switch (evt.Data.Name)
         {
             case SpineEventAttack:
                 switch (PlayerController.Instance.playerArms)

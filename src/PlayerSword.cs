@@ -105,7 +105,7 @@ public class PlayerSword : MonoBehaviour
                         MonsterHandle monster = results[i].transform.GetComponent<MonsterHandle>();
                         // Only a monster with hp above 0 is handled here; a dead one falls through
                         // to the boss check.
-                        if (monster != null && monster.modelMonster.hp.@get() > 0)
+                        if (monster != null && monster.modelMonster.hp.get() > 0)
                         {
                             // The knockback side comes from the controller's isAttackLeft, not
                             // from this sweep's own isAttackRight.
@@ -117,7 +117,7 @@ public class PlayerSword : MonoBehaviour
                                 // sword base damage, so a base of 5 gives 50.
                                 if (PlayerController.Instance.playerSkin == GameSupport.PLAYER_SKIN.NARUTO)
                                 {
-                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.@get());
+                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.get());
                                 }
                                 else
                                 {
@@ -141,7 +141,7 @@ public class PlayerSword : MonoBehaviour
                                 int damage = 0;
                                 if (PlayerController.Instance.playerSkin == GameSupport.PLAYER_SKIN.NARUTO)
                                 {
-                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.@get());
+                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.get());
                                 }
                                 else {
                                     damage = (DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD) * 10);
@@ -161,14 +161,14 @@ public class PlayerSword : MonoBehaviour
                         }
 
                         BossHandle boss = results[i].transform.GetComponent<BossHandle>();
-                        if (boss != null && boss.modelMonster.hp.@get() > 0)
+                        if (boss != null && boss.modelMonster.hp.get() > 0)
                         {
                             if (PlayerController.Instance.isAttackLeft)
                             {
                                 int damage = 0;
                                 if (PlayerController.Instance.playerSkin == GameSupport.PLAYER_SKIN.NARUTO)
                                 {
-                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.@get());
+                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.get());
                                 }
                                 else {
                                     damage = (DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD) * 10);
@@ -182,7 +182,7 @@ public class PlayerSword : MonoBehaviour
                                 int damage = 0;
                                 if (PlayerController.Instance.playerSkin == GameSupport.PLAYER_SKIN.NARUTO)
                                 {
-                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.@get());
+                                    damage = (int)(GameManager.Instance.modelSword.damage + PlayerController.Instance.modelPlayer.strong.get());
                                 }
                                 else {
                                     damage = (DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD) * 10);

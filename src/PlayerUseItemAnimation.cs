@@ -29,7 +29,7 @@ public class PlayerUseItemAnimation : MonoBehaviour {
 	void Start () {
 		// The listener is added once, when the object first becomes active, so it stays attached
 		// across later hide and show cycles.
-		skeletonAnimation.state.Complete += new Spine.AnimationState.TrackEntryDelegate (onCompleteEvent);
+		skeletonAnimation.state.Complete += onCompleteEvent;
 	}
 
 	/// <summary>

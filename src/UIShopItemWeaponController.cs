@@ -85,8 +85,7 @@ public class UIShopItemWeaponController : MonoBehaviour {
 	}
 
 	private void onCreateItem(ITEM_TYPE itemType, PLAYER_ARMS armType){
-		GameObject obj = Instantiate(PrefabUnitItem, Content);
-		UnitItemController item = obj.GetComponent<UnitItemController>();
+		UnitItemController item = Instantiate(PrefabUnitItem, Content).GetComponent<UnitItemController>();
 		item.SetupData(itemType, armType, gameObject, true);
 		ListItem.Add(item);
 	}

@@ -711,8 +711,7 @@ public class WeaponPanel : MonoBehaviour
                 }
             }
         }
-        GameObject gameObject = Instantiate(PrefabUnitItem) as GameObject;
-        UnitItemController itemView = gameObject.GetComponent<UnitItemController>();
+        UnitItemController itemView = Instantiate(PrefabUnitItem).GetComponent<UnitItemController>();
         ListItem.Add(itemView);
         return itemView;
     }
