@@ -39,11 +39,11 @@ public class IAPHOTItemController : MonoBehaviour
             // already had.
             txtCounter.text = GameSupport.GameSupportUI.OnGetIntPlayerPrefs("SpecialPackRecieveCounter").ToString() + " Days left";
         }
-        Product p = StoreManager.Instance.OnGetProductInfo(idProduct);
-        if (p != null)
+        Product product = StoreManager.Instance.OnGetProductInfo(idProduct);
+        if (product != null)
         {
-            txtPrice.text = p.metadata.localizedPrice.ToString("#,##0");
-            txtCurrency.text = p.metadata.isoCurrencyCode;
+            txtPrice.text = product.metadata.localizedPrice.ToString("#,##0");
+            txtCurrency.text = product.metadata.isoCurrencyCode;
         }
         else
         {

@@ -69,16 +69,16 @@ public class IAPItemController : MonoBehaviour
             txtItemTag.text = "Best Sale";
         }
 
-        Product p = StoreManager.Instance.OnGetProductInfo(idProduct);
-        if (p != null)
+        Product product = StoreManager.Instance.OnGetProductInfo(idProduct);
+        if (product != null)
         {
             // Rounds to whole units with grouping, e.g. 1234.56 becomes "1,235" in a culture that
             // uses comma separators.
-            txtPrice.text = p.metadata.localizedPrice.ToString("#,##0");
-            txtCurrencyCode.text = p.metadata.isoCurrencyCode;
+            txtPrice.text = product.metadata.localizedPrice.ToString("#,##0");
+            txtCurrencyCode.text = product.metadata.isoCurrencyCode;
             // An owned non-consumable is hidden, not just disabled, so a repeat purchase cannot be
             // started from this card.
-            if (p.definition.type == ProductType.NonConsumable && p.hasReceipt == true)
+            if (product.definition.type == ProductType.NonConsumable && product.hasReceipt == true)
             {
                 btnBuy.gameObject.SetActive(false);
             }

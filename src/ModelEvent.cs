@@ -26,8 +26,8 @@ public class ModelEvent{
         isShowEvent = true;
         dateTime = DateTime.Now.ToBinary();
     }
-    public void SetShowEvent ( bool  b){
-        isShowEvent = b;
+    public void SetShowEvent ( bool  isShow){
+        isShowEvent = isShow;
     }
     public void OnResetTime()
     {
@@ -37,18 +37,18 @@ public class ModelEvent{
     {
         isOverEvent = false;
         isShowEvent = true;
-        int type = (int)playerArm;
-        type++;
+        int nextArm = (int)playerArm;
+        nextArm++;
         // Example: from arm value 5 the event moves to 6. From 11 the next value is 12, so the
         // event is set to NUCLEAR_GUN, marked over and hidden.
-        if (type > (int)GameSupport.PLAYER_ARMS.NUCLEAR_GUN)
+        if (nextArm > (int)GameSupport.PLAYER_ARMS.NUCLEAR_GUN)
         {
             playerArm = GameSupport.PLAYER_ARMS.NUCLEAR_GUN;
             isOverEvent = true;
             isShowEvent = false;
         }
         else {
-            playerArm = (GameSupport.PLAYER_ARMS)type;
+            playerArm = (GameSupport.PLAYER_ARMS)nextArm;
         }
         dateTime = DateTime.Now.ToBinary();
     }

@@ -141,14 +141,14 @@ public class ModelLuckyWheel
             }
             for (int j = 0; j < number; j++)
             {
-                bool b = true;
-                while (b)
+                bool searching = true;
+                while (searching)
                 {
                     int index = UnityEngine.Random.Range(0, list.Count);//random item hoac cac item
                     if (CheckArrayContainType(list[index].type, array) == false)
                     {
                         array[j] = list[index];
-                        b = false;
+                        searching = false;
                     }
                 }
 

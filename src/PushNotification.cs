@@ -47,9 +47,9 @@ public class PushNotification : MonoBehaviour {
     /// A true flag means the app is going to the background, so reminders are queued. False means
     /// it is returning, so all of them are cleared and none fire during play.
     /// </summary>
-    void OnApplicationPause(bool b)
+    void OnApplicationPause(bool pauseStatus)
     {
-        if (b) {
+        if (pauseStatus) {
             ScheduleNotification();
         } else {
             CancelAllScheduleNotification();

@@ -57,9 +57,9 @@ public class UIQuestAchievementController : MonoBehaviour
     private void onClearData()
     {
         ListItem.Clear();
-        foreach (Transform obj in Content)
+        foreach (Transform child in Content)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
     }
     private void onCreateObjectItem(ModelAchievement model)

@@ -56,11 +56,11 @@ public class UnitItemController : MonoBehaviour
             }   
            
             Number.gameObject.transform.parent.gameObject.SetActive(true);
-            ModelItem m = GameManager.Instance.OnGetModelItem(ItemType);
-            if (m.state == (int)TYPE_USE_ITEM.USED) {
+            ModelItem modelItem = GameManager.Instance.OnGetModelItem(ItemType);
+            if (modelItem.state == (int)TYPE_USE_ITEM.USED) {
                 EquipedTag.SetActive(true);
             }
-			Number.text = "X" + m.quantity.get().ToString();
+			Number.text = "X" + modelItem.quantity.get().ToString();
         } else if (ArmType != PLAYER_ARMS.NONE) {
             if (ResourceMapHandle.Instance != null) {
                 Icon.sprite = ResourceMapHandle.Instance.OnGetIconWeaponArm(ArmType);
@@ -123,8 +123,8 @@ public class UnitItemController : MonoBehaviour
         HightLight.SetActive(false);
     }
 
-    public void OnEqip(bool e) {
-        EquipedTag.SetActive(e);
+    public void OnEqip(bool isEquiped) {
+        EquipedTag.SetActive(isEquiped);
     }
 
     public void OnBought() {
